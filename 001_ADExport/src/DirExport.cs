@@ -191,7 +191,7 @@ namespace ADExport
                                     {
                                         m_Log.LogMessage(LogLevel.Debug, string.Format("DirExport:  writing non-user '{0}' (DN={1}  sAMAccountName={2}  Members count={3}) to export file.", theObject.DisplayName, theObject.DistinguishedName, theObject.SamAccountName, theObject.Members.Count));
 
-                                        if (theObject.MembersEnumerated == true)
+                                        if (theObject.MembersEnumerated == false)
                                         {
                                             List<DirObjectToScan> membersList = new List<DirObjectToScan>();
                                             // An enumeration failure is logged and the export

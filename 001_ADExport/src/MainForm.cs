@@ -192,7 +192,7 @@ namespace ADExport
 			System.Version appVersion = new Version(Application.ProductVersion);
 			this.strVersionText = Utilities.GetVersionString(appVersion);
 			this.Text += string.Format("  -  {0}", strVersionText);
-			myLog.LogMessage(LogLevel.INSERVICE, this.Text);
+			myLog.LogMessage(LogLevel.Event, this.Text);
 
 			#region populate OU list
 			myOUScan= new OuScan(ref myLog, true,
@@ -460,6 +460,7 @@ namespace ADExport
 		{
 			if (!bLogEnabled)
 			{
+				this.myLog = new CHtmlLog();
 				return;
 			}
 
@@ -476,11 +477,11 @@ namespace ADExport
 
 			this.myLog = new CHtmlLog(logfileDir, logFileName, "AD Exporter Log",
 												this.uiMaxLogSize,
-												LogOrder.NEW_FIRST,
-												LogLevel.VERBOSE3,
-												bReplaceInvalidCharacters:true,
-												bAddTimestamp:true,
-												sDebugNamespace:"ADExport");
+												LogOrder.Descending,
+												LogLevel.Error,
+												true,
+												true,
+												"ADExport");
 			this.myLog.SetDefaultHeaders();		
 		}
 		#endregion Logging
@@ -541,6 +542,7 @@ namespace ADExport
 		{
 			DirScan dirScan	= e.Argument as DirScan;
 			dirScan.ReadDirectory();
+			e.Cancel = bgWorker_LoadDirectory.CancellationPending;
 		}
 
 		private void bgWorker_LoadDirectory_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -572,6 +574,7 @@ namespace ADExport
 		{
 			DirExport dirExport	= e.Argument as DirExport;
 			dirExport.ExportDirectory(dirObjectsToDisplayList);
+			e.Cancel = bgWorker_ExportDirectory.CancellationPending;
 		}
 
 		private void bgWorker_ExportDirectory_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -801,6 +804,7 @@ namespace ADExport
 				{
 					mtd.Checked = true;
 				}
+				UpdateCountLabels();
 			}
 		}
 
@@ -826,8 +830,8 @@ namespace ADExport
 				this.errorProvider1.SetError(this.textBoxFilename, "Export filename is missing.");
 			}
 
-			// The export is blocked only when no entry is checked. Checking stops at the first
-			// checked entry found.
+			// The export is blocked when no entry is checked or the filename is missing. Checking
+			// stops at the first checked entry found.
 			bool bExportOneMoreEntires = false;
 			this.errorProvider1.SetError(this.dataGridViewDirectoryObjects, "");
 			foreach(DirObjectToDisplay dirObject in dirObjectsToDisplayList)
@@ -841,6 +845,10 @@ namespace ADExport
 			if (!bExportOneMoreEntires)
 			{
 				this.errorProvider1.SetError(this.dataGridViewDirectoryObjects, "Must have at least one entry checked for export.");
+				return;
+			}
+			if (string.IsNullOrEmpty(sExportFilename))
+			{
 				return;
 			}
 

@@ -151,6 +151,8 @@ namespace ADExport
             foreach (string mem in myDirObject.MemberOf)
                 listViewMemberOf.Items.Add(mem);
 
+            SetToolTips();
+
 
 
 

@@ -462,7 +462,7 @@ namespace ConfigData
          catch (Exception err)
          {
             strLastError = string.Format("Unable to send email message - {0}.", err.ToString());
-            LocalLog(LogLevel.ERROR, strLastError);
+            LocalLog(LogLevel.Error, strLastError);
             WriteEventLog(strLastError, EventLogEntryType.Error);
          }
 
@@ -494,7 +494,7 @@ namespace ConfigData
                      if (status.Status != X509ChainStatusFlags.NoError)
                      {
                         // If there are any other errors in the certification chain, the certificate is invalid, so the method returns false.
-                        LocalLog(LogLevel.WARNING, String.Format("!! Chain Debug status='{0}', statusInformation='{1}'", status.Status.ToString(), status.StatusInformation));
+                        LocalLog(LogLevel.Warning, String.Format("!! Chain Debug status='{0}', statusInformation='{1}'", status.Status.ToString(), status.StatusInformation));
                         return false; 
                      }
                   }

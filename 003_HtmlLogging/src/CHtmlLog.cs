@@ -195,6 +195,12 @@ namespace HtmlLogging
 
             Console.WriteLine(strMessage);
 
+            if (!m_bInitialized)
+            {
+                Monitor.Exit(_Lock.m_lock);
+                return;
+            }
+
             if (m_arrHeader.Count <= 0)
                 SetDefaultHeaders();
 

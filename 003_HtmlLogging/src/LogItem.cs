@@ -4,6 +4,7 @@ namespace HtmlLogging
 {
     public enum LogLevel : int
     {
+        Debug = 0,
         Info = 1,
         Event,
         Warning,
