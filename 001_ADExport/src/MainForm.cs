@@ -880,7 +880,7 @@ namespace ADExport
 				{
 					try
 					{
-						var ou = (box.SelectedItem as OuToInclude);
+						var ou = (box.Items[e.Index] as OuToInclude);
 						var tooltipText = string.Format("DN:   {0}", ou.DistinguishedName);
 						// Puts the tooltip 60% of the way across the item, so it does not cover
 						// the start of the OU name.

@@ -9,7 +9,7 @@ set -euo pipefail
 DIR=${ADEXPORT_DC_DIR:-/tmp/adexport-dc}
 BASE="DC=example,DC=test"
 
-answers() { (exec 3<>/dev/tcp/127.0.0.1/389) 2>/dev/null; }
+answers() { ldbsearch -H ldap://127.0.0.1 -s base -b "" defaultNamingContext 2>/dev/null | grep -q defaultNamingContext; }
 
 provision() {
     rm -rf "$DIR" && mkdir -p "$DIR"
