@@ -679,7 +679,7 @@ namespace ADExport
 			// check states.
 			this.dataGridViewDirectoryObjects.Update();		
 			this.dataGridViewDirectoryObjects.Refresh();		
-			UpdateCountLabels(0);
+			UpdateCountLabels();
 		}
 
 		private void buttonCheckAll_Click(object sender, EventArgs e)
@@ -706,7 +706,7 @@ namespace ADExport
 			}
 			this.dataGridViewDirectoryObjects.Update();
 			this.dataGridViewDirectoryObjects.Refresh();			
-			UpdateCountLabels(nCheckedMailboxes);
+			UpdateCountLabels();
 		}
 			
 		private void buttonBrowse_Click(object sender, EventArgs e)

@@ -130,13 +130,20 @@ namespace ADExport.Tests
             Assert.Equal("Checked: 1", checkedLabel.Text);
             Call(Grid, "OnCellContentClick", new DataGridViewCellEventArgs(0, Row("bob")));
             Assert.Equal("Checked: 0", checkedLabel.Text);
+            Call(Grid, "OnCellContentClick", new DataGridViewCellEventArgs(0, Row("bob")));
 
+            // Rows ticked outside the highlight keep their state and are counted too.
             Grid.ClearSelection();
-            Grid.Rows[0].Selected = Grid.Rows[1].Selected = true;
+            Grid.Rows[Row("carol")].Selected = Grid.Rows[Row("erin")].Selected = true;
             Assert.Equal("Check All (highlighted)", Control<Button>("buttonCheckAll").Text);
             Control<Button>("buttonCheckAll").PerformClick();
-            Assert.Equal("Checked: 2", checkedLabel.Text);
-            Assert.Equal(2, m_Form.dirObjectsToDisplayList.Count(d => d.Checked));
+            Assert.Equal("Checked: 3", checkedLabel.Text);
+            Assert.Equal(3, m_Form.dirObjectsToDisplayList.Count(d => d.Checked));
+
+            Grid.ClearSelection();
+            Grid.Rows[Row("bob")].Selected = Grid.Rows[Row("carol")].Selected = true;
+            Control<Button>("buttonCheckNone").PerformClick();
+            Assert.Equal("Checked: 1", checkedLabel.Text);
         }
 
         [Fact]
