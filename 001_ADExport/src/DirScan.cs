@@ -54,7 +54,7 @@ namespace ADExport
         /// </summary>
         string m_SearchFilterUsers = "(&(objectClass=user)(objectCategory=person))";
         string m_SearchFilterGroups = "(objectCategory=group)";
-        string m_SearchFilterBoth = "(&(|(objectClass=user)(objectCategory=person)(objectCategory=group)))";
+        string m_SearchFilterBoth = "(|(&(objectClass=user)(objectCategory=person))(objectCategory=group))";
 
         /// <summary>
         /// When true, group members are not resolved during the scan, and each group is stored with
@@ -445,12 +445,12 @@ namespace ADExport
                                             // Binding a DirectoryEntry for every result costs a
                                             // server round trip per entry. It is done only to
                                             // obtain the parent container path.
-                                            using (DirectoryEntry shortenedDn = new DirectoryEntry(string.Format("LDAP://{0}", distinguishedName)))
+                                            using (DirectoryEntry shortenedDn = new DirectoryEntry(string.Format("LDAP://{0}", distinguishedName)), parentDn = shortenedDn.Parent)
                                             {
-                                                searchResultOu = shortenedDn.Parent.Path;
-                                                if (shortenedDn.Parent.Path.StartsWith("LDAP://"))
+                                                searchResultOu = parentDn.Path;
+                                                if (parentDn.Path.StartsWith("LDAP://"))
                                                 {
-                                                    searchResultOu = shortenedDn.Parent.Path.Substring(7);
+                                                    searchResultOu = parentDn.Path.Substring(7);
                                                 }
 
                                                 // check to see if our user clicked the Cancel button
@@ -494,8 +494,8 @@ namespace ADExport
                                         if (objectType == DirObjectType.Group)
                                         {
                                             // Reset for each group so an earlier group's result
-                                            // does not carry over. The flag is set only after an
-                                            // enumeration attempt on a group that has members.
+                                            // does not carry over. The flag is set only after a
+                                            // successful enumeration of a group that has members.
                                             groupEnumeratedSuccessfully = false;
                                             if (m_DelayedGroupEnumeration == false)
                                             {
@@ -514,7 +514,8 @@ namespace ADExport
                                                     {
                                                         m_Log.LogMessage(LogLevel.Error, string.Format("Group enumeration error for group '{0}'.  Error: {1}", distinguishedName, error));
                                                     }
-                                                    groupEnumeratedSuccessfully = true;
+                                                    else
+                                                        groupEnumeratedSuccessfully = true;
                                                 }
                                                 else
                                                 {

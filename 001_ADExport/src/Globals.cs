@@ -37,9 +37,9 @@ namespace ADExport
         /// </summary>
         public const string SEARCH_FILTER_GROUPS_DEFAULT = @"(objectCategory=group)";
         /// <summary>
-        /// Inside the OR, any one term is enough to match, so an entry is picked up if it is a user
-        /// class, a person category or a group.
+        /// An entry is picked up if it passes the users filter (a user class and a person category)
+        /// or is a group.
         /// </summary>
-        public const string SEARCH_FILTER_BOTH_DEFAULT = @"(&(|(objectClass=user)(objectCategory=person)(objectCategory=group)))";
+        public const string SEARCH_FILTER_BOTH_DEFAULT = @"(|(&(objectClass=user)(objectCategory=person))(objectCategory=group))";
     }
 }

@@ -174,7 +174,7 @@ namespace ADExport
 					sHelpLink						= ConfigData.Globals.GetAppConfigValue_AsString (     "HelpLink",			"ADExportHelp.pdf");
 					sSearchFilterUsers				= ConfigData.Globals.GetAppConfigValue_AsString (     "SearchFilterUsers",	"(&(objectClass=user)(objectCategory=person))");
 					sSearchFilterGroups				= ConfigData.Globals.GetAppConfigValue_AsString (     "SearchFilterGroups",	"(objectCategory=group)");
-					sSearchFilterBoth				= ConfigData.Globals.GetAppConfigValue_AsString (     "SearchFilterBoth",	"(&(|(objectClass=user)(objectCategory=person)(objectCategory=group)))");
+					sSearchFilterBoth				= ConfigData.Globals.GetAppConfigValue_AsString (     "SearchFilterBoth",	"(|(&(objectClass=user)(objectCategory=person))(objectCategory=group))");
 					bDelayedGroupEnumeration		= ConfigData.Globals.GetAppConfigValue_AsBoolean(	  "DelayedGroupEnumeration", true);
 					bExportInvalidEntries			= ConfigData.Globals.GetAppConfigValue_AsBoolean(	  "ExportInvalidEntries", false);
 					#endregion
@@ -370,18 +370,27 @@ namespace ADExport
 											this.sDefaultPassword,
 											this.strVersionText,
 											 ref this.myLog);
-				myDirExport.ExportDirectory(dirObjectsToDisplayList);
+				bool bExported = myDirExport.ExportDirectory(dirObjectsToDisplayList);
 
-				PostDirectoryExportProcessing();
+				PostDirectoryExportProcessing(bExported);
 			}
 
 		}
 
-		private void PostDirectoryExportProcessing()
+		private void PostDirectoryExportProcessing(bool bExported)
 		{
 			this.labelExportingDirectory.Visible	   = false;
 			this.progressBarExportingDirectory.Value   = 0;
 			this.progressBarExportingDirectory.Visible = false;
+
+			if (!bExported)
+			{
+				MessageBox.Show(this, string.Format("Export Failed - unable to write the export file '{0}'.", sExportFilename),
+								ERROR_DIALOG_TITLE,
+								MessageBoxButtons.OK,
+								MessageBoxIcon.Error);
+				return;
+			}
 
 			DialogResult result = MessageBox.Show( string.Format("Export Complete - {0} Records Exported.{1}{1}Would you like to view the export file?", myDirExport.ExportedUserCount, Environment.NewLine),
 									PROGRAM_ERROR_TITLE,									
@@ -563,6 +572,13 @@ namespace ADExport
 				// the form closes instead of showing partial results.
 				this.Close();
 			}
+			else if (e.Error != null)
+			{
+				MessageBox.Show(this, string.Format("Unable to read the directory.  {0}", e.Error.Message),
+								ERROR_DIALOG_TITLE,
+								MessageBoxButtons.OK,
+								MessageBoxIcon.Error);
+			}
 			else
 			{
 				PostDirectoryLoadingProcessing();
@@ -573,7 +589,7 @@ namespace ADExport
 		private void bgWorker_ExportDirectory_DoWork(object sender, DoWorkEventArgs e)
 		{
 			DirExport dirExport	= e.Argument as DirExport;
-			dirExport.ExportDirectory(dirObjectsToDisplayList);
+			e.Result = dirExport.ExportDirectory(dirObjectsToDisplayList);
 			e.Cancel = bgWorker_ExportDirectory.CancellationPending;
 		}
 
@@ -595,7 +611,7 @@ namespace ADExport
 			}
 			else
 			{
-				PostDirectoryExportProcessing();
+				PostDirectoryExportProcessing(e.Error == null && (bool)e.Result);
 			}
 		}
 		#endregion Background worker thread event handlers
@@ -754,6 +770,9 @@ namespace ADExport
 
 		private void buttonLoadDirectory_Click(object sender, EventArgs e)
 		{
+			// A load or an export still running keeps the worker and the list it reads.
+			if (bgWorker_LoadDirectory.IsBusy || bgWorker_ExportDirectory.IsBusy)
+				return;
 			this.labelLoadingDirectory.Enabled		  = true;
 			this.progressBarLoadingDirectory.Enabled  = true;
 			this.progressBarLoadingDirectory.Value	  = 0;
@@ -811,7 +830,9 @@ namespace ADExport
 		private void dataGridViewDirectoryObjects_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
 		{
 			// Passes copies of the form's location and size so the details window can place itself
-			// relative to this form.
+			// relative to this form. A header has no entry to show.
+			if (e.RowIndex < 0)
+				return;
 			DataGridViewRow dataGridViewRow				= (DataGridViewRow)this.dataGridViewDirectoryObjects.Rows[e.RowIndex];
 			DirObjectToDisplay dirObjectToDisplay		= dataGridViewRow.DataBoundItem as DirObjectToDisplay;
 			DirObjectToScan dirObjectToScan				= dirObjectToDisplay.DirectoryRecord;
@@ -823,6 +844,8 @@ namespace ADExport
 
 		private void buttonGo_Click(object sender, EventArgs e)
 		{
+			if (bgWorker_LoadDirectory.IsBusy || bgWorker_ExportDirectory.IsBusy)
+				return;
 			this.errorProvider1.SetError(this.textBoxFilename,"");
 			sExportFilename = this.textBoxFilename.Text;
 			if (string.IsNullOrEmpty(sExportFilename))

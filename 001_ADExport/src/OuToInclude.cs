@@ -77,25 +77,24 @@ namespace ADExport
 
 
         /// <summary>
-        /// Either operand being null throws, including a comparison against a null literal.
+        /// Compares as Equals does; two nulls are equal, and a null and an OU are not.
         /// </summary>
         public static bool operator ==(OuToInclude ou1, OuToInclude ou2)
         {
-            return (ou1.Name == ou2.Name);
+            return Equals(ou1, ou2);
         }
 
         public static bool operator !=(OuToInclude ou1, OuToInclude ou2)
         {
-            return (ou1.Name != ou2.Name);
+            return !Equals(ou1, ou2);
         }
 
         /// <summary>
-        /// The hash is per instance while Equals uses Name, so equal objects may have different
-        /// hashes and hashed collections will not treat them as equal.
+        /// The hash follows Name, as Equals does, so equal objects have equal hashes.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Name == null ? 0 : Name.GetHashCode();
         }
 
     }

@@ -37,7 +37,7 @@ namespace ADExport
             InitializeComponent();
 
             // Focusing the Close button keeps the lists from holding focus when the window opens.
-            this.buttonClose.Focus(); // This should deal with the .ToString() of focused list boxes showing up
+            this.ActiveControl = this.buttonClose; // This should deal with the .ToString() of focused list boxes showing up
         }
 
         /// <summary>

@@ -197,8 +197,8 @@ namespace ConfigData
 
          try
          {
-            FileStream fileStream = File.Open(fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
-            XmlTextWriter xmlWriter = new XmlTextWriter(fileStream, null);
+            using FileStream fileStream = File.Open(fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
+            using XmlTextWriter xmlWriter = new XmlTextWriter(fileStream, null);
 
             xmlWriter.Formatting = System.Xml.Formatting.Indented;
             xmlWriter.WriteStartDocument();
@@ -265,7 +265,7 @@ namespace ConfigData
          ErrorMessage = "";
          processExitCode = 0;
 
-         Process p = new Process();
+         using Process p = new Process();
 
          p.StartInfo.UseShellExecute = true;
          p.StartInfo.RedirectStandardOutput = false;     // cannot support both redirect and UseShellExecute...
@@ -273,7 +273,7 @@ namespace ConfigData
          if (strWorkingDirectory != null && strWorkingDirectory.Length > 0)
          {
             if ((strWorkingDirectory.Contains(" ")) && ((!strWorkingDirectory.StartsWith("\"")) || (!strWorkingDirectory.EndsWith("\""))))
-               p.StartInfo.WorkingDirectory = string.Format("\"{0}\"", strWorkingDirectory);
+               p.StartInfo.WorkingDirectory = strWorkingDirectory.Trim('"');
             else
                p.StartInfo.WorkingDirectory = strWorkingDirectory;
          }
@@ -477,8 +477,8 @@ namespace ConfigData
          if (sslPolicyErrors == SslPolicyErrors.None || m_bOverrideCertificateErrors)
             return true;
 
-         // If there are errors in the certificate chain, look at each error to determine the cause. 
-         if ((sslPolicyErrors & SslPolicyErrors.RemoteCertificateChainErrors) != 0)
+         // If the only errors are in the certificate chain, look at each error to determine the cause; a host name mismatch is refused below. 
+         if (sslPolicyErrors == SslPolicyErrors.RemoteCertificateChainErrors)
          {
             if (chain != null && chain.ChainStatus != null) 
             { 
@@ -486,8 +486,8 @@ namespace ConfigData
                {
                   if ((certificate.Subject == certificate.Issuer) && (status.Status == X509ChainStatusFlags.UntrustedRoot))
                   {
-                     // Self-signed certificates with an untrusted root are valid. 
-                     continue;
+                     // A self-signed certificate with an untrusted root is refused unless the caller overrides certificate errors.
+                     return false;
                   }
                   else
                   {

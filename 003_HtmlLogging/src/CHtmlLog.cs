@@ -172,8 +172,9 @@ namespace HtmlLogging
                         thisFile.CopyTo(strBackupFilename, true);
                         thisFile.Delete();
 
-                        //now that we made the copy clear the log file for the primary now.
-                        m_AscendingHeaderWritten = false;
+                        //now that we made the copy clear the log file for the primary now; only a new HTML log needs its header again.
+                        if (strLogfile == m_FQLogFilename)
+                            m_AscendingHeaderWritten = false;
                     }
                     catch (Exception e1)
                     {
@@ -230,12 +231,12 @@ namespace HtmlLogging
             {
                 try
                 {
-                    FileStream fs = new FileStream(m_FQLogFilenameText, FileMode.OpenOrCreate,
+                    using FileStream fs = new FileStream(m_FQLogFilenameText, FileMode.OpenOrCreate,
                         FileAccess.ReadWrite, FileShare.ReadWrite, 4096, false);
 
                     // OpenOrCreate does not truncate, so seeking to the end appends.
                     fs.Seek(0, SeekOrigin.End);
-                    StreamWriter writer = new StreamWriter(fs);
+                    using StreamWriter writer = new StreamWriter(fs);
                     string strRawMessage = string.Format("({0}) {1} {2}", Thread.CurrentThread.ManagedThreadId, DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"), strMessage);
                     writer.WriteLine(strRawMessage);
                     writer.Flush();
@@ -246,16 +247,23 @@ namespace HtmlLogging
                 catch (Exception ex)
                 {
                     // The text-log path never sets m_bFailedWriteLogged, so each failure here
-                    // writes an event log entry until an HTML failure sets the flag.
+                    // writes an event log entry until an HTML failure sets the flag. An event log
+                    // that can't be written is passed over, as the lock is still held here.
                     if (!m_bFailedWriteLogged)
                     {
-                        if (!EventLog.SourceExists(m_EventLogSource))
-                            EventLog.CreateEventSource(m_EventLogSource, "Application");
+                        try
+                        {
+                            if (!EventLog.SourceExists(m_EventLogSource))
+                                EventLog.CreateEventSource(m_EventLogSource, "Application");
 
-                        EventLog eventLog = new EventLog();
-                        eventLog.Source = m_EventLogSource;
-                        eventLog.WriteEntry(string.Format("Unable to write log message to file '{0}' - {1}",
-                            m_FQLogFilenameText, ex.Message), EventLogEntryType.Error);
+                            EventLog eventLog = new EventLog();
+                            eventLog.Source = m_EventLogSource;
+                            eventLog.WriteEntry(string.Format("Unable to write log message to file '{0}' - {1}",
+                                m_FQLogFilenameText, ex.Message), EventLogEntryType.Error);
+                        }
+                        catch
+                        {
+                        }
                     }              
                 }
             }
@@ -263,7 +271,7 @@ namespace HtmlLogging
 
             // Angle brackets are escaped before newlines become <br />, so the inserted tags
             // themselves stay intact.
-            strMessage = strMessage.Replace("<", "&lt;");
+            strMessage = (strMessage ?? "").Replace("<", "&lt;");
             strMessage = strMessage.Replace(">", "&gt;");
             // Bare "\n" is replaced first, which already handles "\r\n" and leaves a stray "\r"
             // before each <br />.
@@ -362,7 +370,7 @@ namespace HtmlLogging
                         }
                         #endregion
 
-                        FileStream fs = new FileStream(m_FQLogFilename, FileMode.OpenOrCreate,
+                        using FileStream fs = new FileStream(m_FQLogFilename, FileMode.OpenOrCreate,
                             FileAccess.ReadWrite, FileShare.ReadWrite, 4096, true);
 
                         StreamWriter writer = new StreamWriter(fs);
@@ -437,7 +445,10 @@ namespace HtmlLogging
                                 {
                                     sbInput.Append("&nbsp;");
                                     if (i + 1 == strMessage.Length)
+                                    {
+                                        i++;    // the last character is written; nothing is left for the append below
                                         break;
+                                    }
                                 }
                             }
                             else
@@ -478,8 +489,8 @@ namespace HtmlLogging
                 sbInput.Append(strMessage);
             }
 
-            // The timestamp FONT size uses placeholder {2}, the colour string, not a number.
-            string strLine = string.Format("<FONT size=\"{2}\">({0}) {1}</FONT> <FONT face=\"Arial\" color=\"{2}\" size=\"{3}\">{4}: {5}</FONT><br>",
+            // The timestamp FONT size uses placeholder {3}, the level's font size.
+            string strLine = string.Format("<FONT size=\"{3}\">({0}) {1}</FONT> <FONT face=\"Arial\" color=\"{2}\" size=\"{3}\">{4}: {5}</FONT><br>",
                 Thread.CurrentThread.ManagedThreadId, DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss"), elSelected.m_strColor, elSelected.m_nFontSize, elSelected.m_strLevelName, sbInput.ToString());
             writer.WriteLine(strLine);
         }

@@ -47,6 +47,7 @@ namespace ADExport.Tests
             Assert.Equal(new[] { "OU=Archive,OU=Staff", "OU=Archive,OU=Students" },
                          ouScan.OUsList.Values.Where(ou => ou.IsDuplicate).Select(ou => ou.DistinguishedName.Replace("," + BaseDn, "")));
             Assert.Equal("LDAP://OU=Staff," + BaseDn, ouScan.OUsList["OU=Staff," + BaseDn].AdsPath);
+            Assert.True(ouScan.OUsList["OU=Staff," + BaseDn] != null);
         }
 
         [Fact]
@@ -70,6 +71,7 @@ namespace ADExport.Tests
             Dictionary<string, DirObjectToScan> both = Read(DirObjectType.Both, AllOus);
             Assert.Equal(DirObjectType.User, both["alice"].ObjectType);
             Assert.Equal(DirObjectType.Group, both["Staff Group"].ObjectType);
+            Assert.DoesNotContain(both.Keys, account => account.EndsWith("$"));
         }
 
         [Fact]

@@ -4,7 +4,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using ConfigData;
@@ -85,6 +87,21 @@ namespace ADExport.Tests
             new CHtmlLog(m_Folder, "app.html", "Title", 1, LogOrder.Ascending, LogLevel.Error, true, true, "ADExport");
             Assert.False(File.Exists(Path.Combine(m_Folder, "app.html")));
             Assert.False(File.Exists(Path.Combine(m_Folder, "app.log")));
+        }
+
+        [Fact]
+        public void AFailedWriteOrANullMessageLeavesTheLogToOtherThreads()
+        {
+            // A folder where the text log should be, and no event log source to report it to.
+            Directory.CreateDirectory(Path.Combine(m_Folder, "app.log"));
+            CHtmlLog log = new CHtmlLog(m_Folder, "app.html", "Title", 100, LogOrder.Descending, LogLevel.Error, true, true, "");
+            log.LogMessage(LogLevel.Info, "first message");
+            log.LogMessage(LogLevel.Info, null);
+
+            Thread other = new Thread(() => log.LogMessage(LogLevel.Info, "other thread"));
+            other.Start();
+            other.Join();
+            Assert.Contains("other thread", Read("app.html"));
         }
     }
 
@@ -167,6 +184,11 @@ namespace ADExport.Tests
             Assert.True(Utilities.StartExternalJob("/bin/sh", m_Folder, "-c \"sleep 1; touch " + marker + "\"", false, ref exitCode, false, out error));
             Assert.False(File.Exists(marker));
 
+            string spaced = Path.Combine(m_Folder, "with space");
+            Directory.CreateDirectory(spaced);
+            Assert.True(Utilities.StartExternalJob("/bin/sh", spaced, "-c \"exit 4\"", false, ref exitCode, true, out error), error);
+            Assert.Equal(4, exitCode);
+
             Assert.False(Utilities.StartExternalJob(Path.Combine(m_Folder, "missing-program"), "", "", false, ref exitCode, true, out error));
             Assert.StartsWith("Failed trying to start process", error);
         }
@@ -213,25 +235,78 @@ namespace ADExport.Tests
             Assert.Contains("Unable to send email message", File.ReadAllText(log.FQLogFilenameText));
             using (EventLog eventLog = new EventLog("Application"))
                 Assert.Contains(eventLog.Entries.Cast<EventLogEntry>(), e => e.Message == error);
+
+            // Over TLS, a self-signed certificate that nothing trusts is refused unless the caller
+            // overrides certificate errors.
+            string pfx = Path.Combine(m_Folder, "smtp.pfx");
+            RunOpenSsl("req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=" + Environment.MachineName + " -keyout key.pem -out cert.pem");
+            RunOpenSsl("pkcs12 -export -passout pass: -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 -inkey key.pem -in cert.pem -out " + pfx);
+            X509Certificate2 certificate = new X509Certificate2(pfx, "");
+            listener = new TcpListener(IPAddress.Any, 25);
+            listener.Start();
+            received.Clear();
+            server = new Thread(() => ServeSmtp(listener, 2, received, certificate));
+            server.Start();
+            Assert.False(Utilities.SendEmail("Body text", "localhost", "tool@example.test", new[] { "admin@example.test" }, "Export done",
+                                             true, true, credentials, ref log, false, null, out error));
+            Assert.True(Utilities.SendEmail("Body text", "localhost", "tool@example.test", new[] { "admin@example.test" }, "Export done",
+                                            true, true, credentials, ref log, true, null, out error), error);
+            server.Join(10000);
+            listener.Stop();
+            Assert.Single(received);
+        }
+
+        private void RunOpenSsl(string arguments)
+        {
+            using (Process openssl = Process.Start(new ProcessStartInfo("openssl", arguments) { WorkingDirectory = m_Folder, UseShellExecute = false, RedirectStandardError = true }))
+            {
+                openssl.StandardError.ReadToEnd();
+                openssl.WaitForExit();
+                Assert.Equal(0, openssl.ExitCode);
+            }
         }
 
         /// <summary>
-        /// A small SMTP server: answers each command and keeps each message's DATA.
+        /// A small SMTP server: answers each command and keeps each message's DATA; with a
+        /// certificate it offers STARTTLS and goes on over TLS (a client that refuses the
+        /// certificate ends that connection).
         /// </summary>
-        private static void ServeSmtp(TcpListener listener, int messages, List<string> received)
+        private static void ServeSmtp(TcpListener listener, int messages, List<string> received, X509Certificate2 certificate = null)
         {
             for (int n = 0; n < messages; n++)
             {
                 using (TcpClient client = listener.AcceptTcpClient())
-                using (StreamReader reader = new StreamReader(client.GetStream(), Encoding.ASCII))
-                using (StreamWriter writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" })
                 {
+                    Stream stream = client.GetStream();
+                    StreamReader reader = new StreamReader(stream, Encoding.ASCII);
+                    StreamWriter writer = new StreamWriter(stream, Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" };
                     writer.WriteLine("220 test SMTP");
                     string line;
                     while ((line = reader.ReadLine()) != null)
                     {
                         string command = line.ToUpperInvariant();
-                        if (command.StartsWith("DATA"))
+                        if (command.StartsWith("EHLO") && certificate != null && !(stream is SslStream))
+                        {
+                            writer.WriteLine("250-test");
+                            writer.WriteLine("250 STARTTLS");
+                        }
+                        else if (command.StartsWith("STARTTLS"))
+                        {
+                            writer.WriteLine("220 go ahead");
+                            SslStream tls = new SslStream(stream);
+                            try
+                            {
+                                tls.AuthenticateAsServer(certificate);
+                            }
+                            catch (Exception)
+                            {
+                                break;
+                            }
+                            stream = tls;
+                            reader = new StreamReader(stream, Encoding.ASCII);
+                            writer = new StreamWriter(stream, Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" };
+                        }
+                        else if (command.StartsWith("DATA"))
                         {
                             writer.WriteLine("354 go ahead");
                             StringBuilder data = new StringBuilder();

@@ -72,6 +72,29 @@ namespace ADExport.Tests
             throw new MissingMethodException(target.GetType().Name, method);
         }
 
+        /// <summary>
+        /// Pumps until a message box opens, answers it No (or OK) and returns its caption.
+        /// </summary>
+        public static string AnswerMessageBox()
+        {
+            string caption = null;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms)
+                        if (box.Modal && caption == null)
+                        {
+                            caption = box.Text;
+                            box.DialogResult = DialogResult.No;
+                        }
+                };
+                timer.Start();
+                PumpUntil(() => caption != null);
+            }
+            return caption;
+        }
+
         public static void PumpUntil(Func<bool> done)
         {
             Stopwatch watch = Stopwatch.StartNew();

@@ -106,6 +106,14 @@ namespace ADExport.Tests
             Load("Students", DirObjectType.User);
             Assert.Equal("Count: 4", Control<Label>("labelCount").Text);
             Assert.Equal("Bob Jones" + new string('.', 41) + "(bob)", Grid.Rows[Row("bob")].Cells[1].Value);
+
+            // Both lists users and groups, not computer accounts; Load pressed again while
+            // loading is passed over.
+            Load("All OUs", DirObjectType.Both, "", false);
+            Control<Button>("buttonLoadDirectory").PerformClick();
+            PumpUntil(() => !Control<BackgroundWorker>("bgWorker_LoadDirectory").IsBusy);
+            Assert.Contains(m_Form.dirObjectsToDisplayList, d => d.DirectoryRecord.SamAccountName == "Student Group");
+            Assert.DoesNotContain(m_Form.dirObjectsToDisplayList, d => d.DirectoryRecord.SamAccountName.EndsWith("$"));
         }
 
         [Fact]
@@ -157,6 +165,11 @@ namespace ADExport.Tests
 
             Assert.Equal("Export filename is missing.", Control<ErrorProvider>("errorProvider1").GetError(Control<TextBox>("textBoxFilename")));
             Assert.False(Control<BackgroundWorker>("bgWorker_ExportDirectory").IsBusy);
+
+            // A file that can't be written is reported as an error, not as a finished export.
+            Control<TextBox>("textBoxFilename").Text = Path.Combine(NewFolder(), "missing", "export.csv");
+            Control<Button>("buttonGo").PerformClick();
+            Assert.Equal("AD Exporter Error", AnswerMessageBox());
         }
 
         [Fact]
