@@ -548,11 +548,11 @@ namespace ADExport
                                         // plus 4 characters of padding. For example, "Jane Doe"
                                         // (8) and "jdoe" (4) give 16. The field only ever grows,
                                         // so it holds the widest entry across all domains.
-                                        int withOldMaxWidthChecker = displayName.Length + sAMAccountName.Length + 4;
-                                        if (withOldMaxWidthChecker > m_MaxDisplayNameLength)
+                                        int entryDisplayWidth = displayName.Length + sAMAccountName.Length + 4;
+                                        if (entryDisplayWidth > m_MaxDisplayNameLength)
                                         {
                                             // track max width for use in some of our exports to fit the length of display name
-                                            m_MaxDisplayNameLength = withOldMaxWidthChecker;
+                                            m_MaxDisplayNameLength = entryDisplayWidth;
                                         }
                                     }
                                 }

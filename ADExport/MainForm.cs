@@ -18,7 +18,7 @@ namespace ADExport
 		private const			string ERROR_DIALOG_TITLE	= "AD Exporter Error";
 
 		public					bool			BUTTON_STATE_ENABLED		= true;
-		public					bool			BUTTON_STATE_DSIABLED		= false;
+		public					bool			BUTTON_STATE_DISABLED		= false;
 		public					string			strErrorMessage				= "";
 		public					string			paramsFile					= "";
 		public					string			strEWSOverrideUrl			= "";
@@ -126,14 +126,14 @@ namespace ADExport
 			int i = -1;
 			i++;
 			{
-				DataGridViewCheckBoxColumn diskitemColumn = new DataGridViewCheckBoxColumn();
-				diskitemColumn.Resizable		= System.Windows.Forms.DataGridViewTriState.False;
-				diskitemColumn.Width				= colWidth[i];
-				diskitemColumn.ReadOnly			= false;
-				diskitemColumn.ThreeState		= false;
-				diskitemColumn.Name				=  colName[i];
-				diskitemColumn.DataPropertyName	= colName[i];
-				this.dataGridViewDirectoryObjects.Columns.Add(diskitemColumn);
+				DataGridViewCheckBoxColumn checkBoxColumn = new DataGridViewCheckBoxColumn();
+				checkBoxColumn.Resizable		= System.Windows.Forms.DataGridViewTriState.False;
+				checkBoxColumn.Width				= colWidth[i];
+				checkBoxColumn.ReadOnly			= false;
+				checkBoxColumn.ThreeState		= false;
+				checkBoxColumn.Name				=  colName[i];
+				checkBoxColumn.DataPropertyName	= colName[i];
+				this.dataGridViewDirectoryObjects.Columns.Add(checkBoxColumn);
 				this.dataGridViewDirectoryObjects.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(dataGridViewDirectoryObjects_CellContentClick);
 
 				i++;
@@ -325,7 +325,7 @@ namespace ADExport
 				dirObjectsToDisplayList.Add(new DirObjectToDisplay(kv.Value, nMaxCharactersToShow));
 			}
 
-			SetMailboxDataGridViewControl(ref dirObjectsToDisplayList);
+			SetDirectoryObjectsDataGridViewControl(ref dirObjectsToDisplayList);
 			this.progressBarLoadingDirectory.Enabled = false;
 			this.progressBarLoadingDirectory.Visible = false;
 			this.labelLoadingDirectory.Enabled		 = false;
@@ -418,7 +418,7 @@ namespace ADExport
 
 		#region DataGridView Control Methods
 
-		private void SetMailboxDataGridViewControl(ref BindingList<DirObjectToDisplay> bindList)
+		private void SetDirectoryObjectsDataGridViewControl(ref BindingList<DirObjectToDisplay> bindList)
 		{
 			try
 			{
@@ -442,7 +442,7 @@ namespace ADExport
 			{
 				nCheckedCount = 0;
 				// Casts the DataSource back to the list type, so this branch expects
-				// SetMailboxDataGridViewControl to have bound a list first.
+				// SetDirectoryObjectsDataGridViewControl to have bound a list first.
 				BindingList<DirObjectToDisplay> l  = (BindingList<DirObjectToDisplay>)this.dataGridViewDirectoryObjects.DataSource;
 				foreach (DirObjectToDisplay mtd in l)
 				{
@@ -660,10 +660,10 @@ namespace ADExport
 		{
 			buttonCheckAll.Text		= "Check All";
 			buttonCheckNone.Text	= "Uncheck All";
-			int highlightedlCount	= this.dataGridViewDirectoryObjects.Rows.GetRowCount(DataGridViewElementStates.Selected);
+			int highlightedCount	= this.dataGridViewDirectoryObjects.Rows.GetRowCount(DataGridViewElementStates.Selected);
 			// One highlighted row counts as no highlight, so the check buttons act on every row
 			// unless two or more rows are highlighted.
-			if (highlightedlCount > 1)
+			if (highlightedCount > 1)
 			{
 				buttonCheckAll.Text		+= " (highlighted)";
 				buttonCheckNone.Text	+= " (highlighted)";
@@ -673,11 +673,11 @@ namespace ADExport
 
 		private void buttonCheckNone_Click(object sender, EventArgs e)
 		{
-			int highlightedlCount	= this.dataGridViewDirectoryObjects.Rows.GetRowCount(DataGridViewElementStates.Selected);
-			if (highlightedlCount > 1)
+			int highlightedCount	= this.dataGridViewDirectoryObjects.Rows.GetRowCount(DataGridViewElementStates.Selected);
+			if (highlightedCount > 1)
 			{
 				// Only the highlighted rows change, and check states on other rows are kept.
-				for (int i=0; i<highlightedlCount; i++)
+				for (int i=0; i<highlightedCount; i++)
 				{
 					DirObjectToDisplay mtd	= this.dataGridViewDirectoryObjects.SelectedRows[i].DataBoundItem as DirObjectToDisplay;	
 					mtd.Checked = false;
@@ -700,15 +700,15 @@ namespace ADExport
 
 		private void buttonCheckAll_Click(object sender, EventArgs e)
 		{
-			int nCheckedMailboxes	= 0;
-			int highlightedlCount	= this.dataGridViewDirectoryObjects.Rows.GetRowCount(DataGridViewElementStates.Selected);
-			if (highlightedlCount > 1)
+			int nCheckedEntries		= 0;
+			int highlightedCount	= this.dataGridViewDirectoryObjects.Rows.GetRowCount(DataGridViewElementStates.Selected);
+			if (highlightedCount > 1)
 			{
-				for (int i=0; i<highlightedlCount; i++)
+				for (int i=0; i<highlightedCount; i++)
 				{
 					DirObjectToDisplay mtd	= this.dataGridViewDirectoryObjects.SelectedRows[i].DataBoundItem as DirObjectToDisplay;	
 					mtd.Checked = true;
-					nCheckedMailboxes++;
+					nCheckedEntries++;
 				}
 			}
 			else
@@ -717,7 +717,7 @@ namespace ADExport
 				foreach (DirObjectToDisplay mtd in l)
 				{
 					mtd.Checked = true;
-					nCheckedMailboxes++;
+					nCheckedEntries++;
 				}
 			}
 			this.dataGridViewDirectoryObjects.Update();
@@ -855,17 +855,17 @@ namespace ADExport
 
 			// The export is blocked when no entry is checked or the filename is missing. Checking
 			// stops at the first checked entry found.
-			bool bExportOneMoreEntires = false;
+			bool bExportOneOrMoreEntries = false;
 			this.errorProvider1.SetError(this.dataGridViewDirectoryObjects, "");
 			foreach(DirObjectToDisplay dirObject in dirObjectsToDisplayList)
 			{
 				if (dirObject.Checked)
 				{
-					bExportOneMoreEntires = true;
+					bExportOneOrMoreEntries = true;
 					break;
 				}
 			}
-			if (!bExportOneMoreEntires)
+			if (!bExportOneOrMoreEntries)
 			{
 				this.errorProvider1.SetError(this.dataGridViewDirectoryObjects, "Must have at least one entry checked for export.");
 				return;

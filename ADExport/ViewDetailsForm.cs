@@ -200,7 +200,7 @@ namespace ADExport
         public void FetchMembers()
         {
             List<DirObjectToScan> myListMembers = new List<DirObjectToScan>();
-            String m_sErrorMessage = "";
+            String sErrorMessage = "";
 
             // Members are fetched only while the list is empty; a group already filled is not
             // queried again.
@@ -211,11 +211,11 @@ namespace ADExport
                 if (!Shared.GroupEnumerator(myDirObject.Domain, // The domain is supposed to be the DNS form at this time                                    
                                 myDirObject.DistinguishedName,
                                 ref myListMembers,
-                                out m_sErrorMessage))
+                                out sErrorMessage))
                 {
                     // On failure the error is shown, but the list returned by the call is still
                     // stored as the members.
-                    MessageBox.Show(m_sErrorMessage, Globals.TOOL_ERROR_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(sErrorMessage, Globals.TOOL_ERROR_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
 
                 // Put the members in the directory record since they are ready at this time
