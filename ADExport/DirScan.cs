@@ -52,9 +52,9 @@ namespace ADExport
         /// These defaults are replaced by the constructor arguments, so they only apply if
         /// DirScanAux is bypassed.
         /// </summary>
-        string m_SearchFilterUsers = "(&(objectClass=user)(objectCategory=person))";
-        string m_SearchFilterGroups = "(objectCategory=group)";
-        string m_SearchFilterBoth = "(|(&(objectClass=user)(objectCategory=person))(objectCategory=group))";
+        string m_SearchFilterUsers = Globals.SEARCH_FILTER_USERS_DEFAULT;
+        string m_SearchFilterGroups = Globals.SEARCH_FILTER_GROUPS_DEFAULT;
+        string m_SearchFilterBoth = Globals.SEARCH_FILTER_BOTH_DEFAULT;
 
         /// <summary>
         /// When true, group members are not resolved during the scan, and each group is stored with
@@ -68,10 +68,10 @@ namespace ADExport
         string m_TopLevelDomains = "";
 
         // timeouts in seconds
-        int m_ServerPageTimeout = 10;
-        int m_ServerTimeout = 20;
+        int m_ServerPageTimeout = ConfigData.Globals.SERVER_PAGE_TIMEOUT_IN_SECS_DEFAULT;
+        int m_ServerTimeout = ConfigData.Globals.SERVER_TIMEOUT_IN_SECS_DEFAULT;
 
-        int m_PageSize = 1000;
+        int m_PageSize = ConfigData.Globals.SERVER_PAGE_SIZE_DEFAULT;
 
         #endregion
 
@@ -292,7 +292,7 @@ namespace ADExport
                     searchRoot = "LDAP://" + dn;
                     // A specific OU replaces the domain root, so the same OU is searched once for
                     // every entry in the top-level domain list.
-                    if (m_OUToSearch.Name != "All OUs")
+                    if (m_OUToSearch.Name != Globals.ALL_OUS_TEXT)
                     {
                         searchRoot = m_OUToSearch.AdsPath;
                     }
@@ -435,7 +435,7 @@ namespace ADExport
                                         // OU name matching only applies when the whole directory
                                         // is searched. With a specific OU chosen, the subtree
                                         // search itself does the limiting.
-                                        if (!string.IsNullOrEmpty(m_OUSearchText) && m_OUToSearch.Name == "All OUs")
+                                        if (!string.IsNullOrEmpty(m_OUSearchText) && m_OUToSearch.Name == Globals.ALL_OUS_TEXT)
                                         {
                                             // first, we have to buid a path
                                             m_Log.LogMessage(LogLevel.Debug, String.Format("DirScan: searching for 'OU={0}' in DN: {1}",m_OUSearchText, distinguishedName));

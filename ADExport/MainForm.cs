@@ -24,7 +24,7 @@ namespace ADExport
 		public					string			strEWSOverrideUrl			= "";
 		public					string			strEWSProtocol				= "";
 		public					string			strEWSUrlType				= "";
-		public					int				iPageSize					= 1000;
+		public					int				iPageSize					= ConfigData.Globals.SERVER_PAGE_SIZE_DEFAULT;
 		public					string[]		colName						= {"Checked", "StringToDisplay"};
 		public					string[]		colText						= {"Selected", "Mailbox Name"};
 		public					int[]			colWidth					= { 20, 450 };
@@ -164,17 +164,17 @@ namespace ADExport
 					bTrackExportedMessages			= ConfigData.Globals.GetAppConfigValue_AsBoolean("TrackExportedMessages",	false);
 					bOverrideCertificateErrors		= ConfigData.Globals.GetAppConfigValue_AsBoolean("OverrideCertificateErrors", true);
 					uiMaxLogSize					= (uint)ConfigData.Globals.GetAppConfigValue_AsInteger("MaxLogSize", 104280);
-					iServerTimeout					= ConfigData.Globals.GetAppConfigValue_AsInteger("ServerTimeout",			20);
-					iServerPageTimeout				= ConfigData.Globals.GetAppConfigValue_AsInteger("ServerPageTimeout",		10);
+					iServerTimeout					= ConfigData.Globals.GetAppConfigValue_AsInteger("ServerTimeout",			ConfigData.Globals.SERVER_TIMEOUT_IN_SECS_DEFAULT);
+					iServerPageTimeout				= ConfigData.Globals.GetAppConfigValue_AsInteger("ServerPageTimeout",		ConfigData.Globals.SERVER_PAGE_TIMEOUT_IN_SECS_DEFAULT);
 					// iPageSize is assigned twice. Since "PageSize" is read last, it is the value
 					// kept (default 1000), and the "FindItemPageSize" value is overwritten.
-					iPageSize						= ConfigData.Globals.GetAppConfigValue_AsInteger("PageSize",				1000);
+					iPageSize						= ConfigData.Globals.GetAppConfigValue_AsInteger("PageSize",				ConfigData.Globals.SERVER_PAGE_SIZE_DEFAULT);
 					bLogEnabled						= ConfigData.Globals.GetAppConfigValue_AsBoolean("LoggingEnabled",			true);
 					sLogPath						= ConfigData.Globals.GetAppConfigValue_AsString (     "LogPath",			"");
 					sHelpLink						= ConfigData.Globals.GetAppConfigValue_AsString (     "HelpLink",			"ADExportHelp.pdf");
-					sSearchFilterUsers				= ConfigData.Globals.GetAppConfigValue_AsString (     "SearchFilterUsers",	"(&(objectClass=user)(objectCategory=person))");
-					sSearchFilterGroups				= ConfigData.Globals.GetAppConfigValue_AsString (     "SearchFilterGroups",	"(objectCategory=group)");
-					sSearchFilterBoth				= ConfigData.Globals.GetAppConfigValue_AsString (     "SearchFilterBoth",	"(|(&(objectClass=user)(objectCategory=person))(objectCategory=group))");
+					sSearchFilterUsers				= ConfigData.Globals.GetAppConfigValue_AsString (     "SearchFilterUsers",	Globals.SEARCH_FILTER_USERS_DEFAULT);
+					sSearchFilterGroups				= ConfigData.Globals.GetAppConfigValue_AsString (     "SearchFilterGroups",	Globals.SEARCH_FILTER_GROUPS_DEFAULT);
+					sSearchFilterBoth				= ConfigData.Globals.GetAppConfigValue_AsString (     "SearchFilterBoth",	Globals.SEARCH_FILTER_BOTH_DEFAULT);
 					bDelayedGroupEnumeration		= ConfigData.Globals.GetAppConfigValue_AsBoolean(	  "DelayedGroupEnumeration", true);
 					bExportInvalidEntries			= ConfigData.Globals.GetAppConfigValue_AsBoolean(	  "ExportInvalidEntries", false);
 					#endregion
@@ -202,7 +202,7 @@ namespace ADExport
 			// The "All OUs" entry is always item 0, and later code relies on that position.
 			// DrawItem skips its DN tooltip with e.Index > 0, and the OU handler matches the text
 			// "All OUs" to enable DN search text.
-			OuToInclude o = new OuToInclude("", "All OUs", "All OUs", "", null, false);
+			OuToInclude o = new OuToInclude("", Globals.ALL_OUS_TEXT, Globals.ALL_OUS_TEXT, "", null, false);
 			comboBoxOUSelect.Items.Add(o);
 			
 			foreach (KeyValuePair<string, OuToInclude> kvp in myOUScan.OUsList)
@@ -482,7 +482,7 @@ namespace ADExport
 					logfileDir = logPath;
 			}
 
-			string logFileName	= "ADExporterLog.html";
+			string logFileName	= Globals.LOG_FILENAME;
 
 			this.myLog = new CHtmlLog(logfileDir, logFileName, "AD Exporter Log",
 												this.uiMaxLogSize,
@@ -788,7 +788,7 @@ namespace ADExport
 			this.sOuToLoad	= ou.ToString();
 			// Matches the placeholder's display text. DN search text is only allowed when the
 			// whole directory is searched.
-			if (sOuToLoad == "All OUs")
+			if (sOuToLoad == Globals.ALL_OUS_TEXT)
 			{
 				this.textBoxSearch.Enabled = true;
 			}

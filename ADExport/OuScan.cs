@@ -26,9 +26,9 @@ namespace ADExport
         /// <summary>
         /// Both timeouts are in seconds, as FetchOUs passes them to TimeSpan.FromSeconds.
         /// </summary>
-        private int m_ServerPageTimeout = 10;
-        private int m_ServerTimeout = 20;
-        private int m_PageSize = 1000;
+        private int m_ServerPageTimeout = ConfigData.Globals.SERVER_PAGE_TIMEOUT_IN_SECS_DEFAULT;
+        private int m_ServerTimeout = ConfigData.Globals.SERVER_TIMEOUT_IN_SECS_DEFAULT;
+        private int m_PageSize = ConfigData.Globals.SERVER_PAGE_SIZE_DEFAULT;
 
         public OuScan(ref CHtmlLog theLog, bool sortList, int iServerTimeout, int iServerPageTimeout, int iPageSize, string topLevelDomains = "")
         {
