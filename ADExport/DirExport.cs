@@ -140,7 +140,7 @@ namespace ADExport
                             {
                                 // Percent is reported for every list entry, checked or not.
                                 // Example: with 3 entries it goes 33, 67, 100.
-                                percentComplete = (int)Math.Round((double)(100 * ++percentCounter) / (double)entriesToExport.Count);
+                                percentComplete = (int)Math.Round((double)(100 * ++percentCounter) / entriesToExport.Count);
                                 // Progress is reported only when the rounded value changes, which
                                 // limits calls on long lists.
                                 if (percentComplete != m_PercentComplete)

@@ -60,7 +60,7 @@ namespace ADExport
         {
             // Two entries count as equal when their UserPrincipalName values match ignoring case;
             // the padding, the display text and the Checked flag play no part.
-            return Convert.ToBoolean(String.Compare(this.DirectoryRecord.UserPrincipalName, other.DirectoryRecord.UserPrincipalName, true) == 0);
+            return String.Compare(this.DirectoryRecord.UserPrincipalName, other.DirectoryRecord.UserPrincipalName, true) == 0;
         }
 
 

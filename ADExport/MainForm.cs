@@ -110,12 +110,10 @@ namespace ADExport
 			// dataGridViewDirectoryObjects
 			//
 			this.dataGridViewDirectoryObjects.AutoGenerateColumns = false;
-			this.UserObjectStyle = new System.Windows.Forms.DataGridViewCellStyle();
-			// Clone() replaces the object created on the line above. Both row styles start as
+			// Both row styles start as
 			// copies of the grid's default style, so user rows and group rows differ only in the
 			// background colour set below.
 			this.UserObjectStyle = dataGridViewDirectoryObjects.DefaultCellStyle.Clone();
-			this.GroupObjectStyle = new System.Windows.Forms.DataGridViewCellStyle();
 			this.GroupObjectStyle = dataGridViewDirectoryObjects.DefaultCellStyle.Clone();
 			this.GroupObjectStyle.BackColor = Color.LightGreen;
 
@@ -151,7 +149,7 @@ namespace ADExport
 					// building display text. With the designer sizes, (588 - 20) / (int)9F = 568 /
 					// 9 = 63. The float font size is truncated to an int before dividing, so a
 					// 9.75F font also gives 9.
-					displayNameColumnWidth						= dirObjectColumn.Width /(int)(this.dataGridViewDirectoryObjects.DefaultCellStyle.Font.Size * 1.0);
+					displayNameColumnWidth						= dirObjectColumn.Width /(int)this.dataGridViewDirectoryObjects.DefaultCellStyle.Font.Size;
 					dirObjectColumn.ReadOnly					= true;
 					dirObjectColumn.DataPropertyName			= colName[i];
 					this.dataGridViewDirectoryObjects.Columns.Add(dirObjectColumn);
@@ -813,7 +811,7 @@ namespace ADExport
 			{
 				// The grid is read-only with programmatic editing, so a click on the check box
 				// column toggles the bound object here and not through cell editing.
-				DataGridViewRow dataGridViewRow = (DataGridViewRow)this.dataGridViewDirectoryObjects.Rows[e.RowIndex];
+				DataGridViewRow dataGridViewRow = this.dataGridViewDirectoryObjects.Rows[e.RowIndex];
 				DirObjectToDisplay mtd = dataGridViewRow.DataBoundItem as DirObjectToDisplay;
 				if (mtd.Checked == true)
 				{
@@ -833,7 +831,7 @@ namespace ADExport
 			// relative to this form. A header has no entry to show.
 			if (e.RowIndex < 0)
 				return;
-			DataGridViewRow dataGridViewRow				= (DataGridViewRow)this.dataGridViewDirectoryObjects.Rows[e.RowIndex];
+			DataGridViewRow dataGridViewRow				= this.dataGridViewDirectoryObjects.Rows[e.RowIndex];
 			DirObjectToDisplay dirObjectToDisplay		= dataGridViewRow.DataBoundItem as DirObjectToDisplay;
 			DirObjectToScan dirObjectToScan				= dirObjectToDisplay.DirectoryRecord;
 			Point location								= new System.Drawing.Point(this.Location.X, this.Location.Y);

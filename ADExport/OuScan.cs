@@ -177,7 +177,7 @@ namespace ADExport
                     m_Log.LogMessage(LogLevel.Info, string.Format("Beginning OUScan:  searchRoot = 'LDAP://{0}'.", searchRootDomain));
                     using (DirectorySearcher searcher = new DirectorySearcher(searchRoot))
                     {
-                        searcher.Filter = ("(objectClass=organizationalUnit)");
+                        searcher.Filter = "(objectClass=organizationalUnit)";
                         // Setting a page size makes the server return results in pages, which
                         // allows more entries than the server's single-request limit.
                         searcher.PageSize = m_PageSize;

@@ -100,8 +100,7 @@ namespace ADExport
         {
             try
             {
-                string retVal = propCollection[0].ToString();
-                return retVal;
+                return propCollection[0].ToString();
             }
             catch
             {

@@ -217,7 +217,7 @@ namespace HtmlLogging
             int nSelected = -1;
             for (int n = 0; n < m_arrHeader.Count; n++)
             {
-                LogItem el = (LogItem)m_arrHeader[n];
+                LogItem el = m_arrHeader[n];
                 if (logLevel == el.m_Level)
                 {
                     nSelected = n;
@@ -279,7 +279,7 @@ namespace HtmlLogging
             strMessage = strMessage.Replace("\r\n", "<br />");
             strMessage = strMessage.Replace(Environment.NewLine, "<br />");
 
-            LogItem elSelected = nSelected >= 0 ? (LogItem)m_arrHeader[nSelected] : null;
+            LogItem elSelected = nSelected >= 0 ? m_arrHeader[nSelected] : null;
             // Messages are kept when their level is at or below the configured detail level, e.g.
             // LogLevel Warning keeps Info, Event and Warning but skips Error.
             if (nSelected >= 0 && elSelected.m_Level <= m_LogLevel)
@@ -503,7 +503,7 @@ namespace HtmlLogging
         {
             m_strHeaderText = "";
 
-            string strHeader = string.Format("<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.0 Transitional//EN\"> \r\n", new object[] { });
+            string strHeader = "<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.0 Transitional//EN\"> \r\n";
 
             strHeader += "<head> \r\n";
 
@@ -523,18 +523,13 @@ namespace HtmlLogging
 
             foreach (LogItem logObject in m_arrHeader)
             {
-                strHeader = "";
                 string strHeaderItem = string.Format("<FONT face=\"Arial\" color=\"{0}\" size=\"{1}\">{2} (Level: {3})</FONT><br>\r\n",
                     logObject.m_strColor, logObject.m_nFontSize, logObject.m_strLevelName, logObject.m_Level);
 
-                strHeader = strHeaderItem;
-                m_strHeaderText += strHeader;
+                m_strHeaderText += strHeaderItem;
             }
 
-            strHeader = "";
-            strHeader += "<HR width=\"100%\" SIZE=\"0\"><br>\r\n";
-
-            m_strHeaderText += strHeader;
+            m_strHeaderText += "<HR width=\"100%\" SIZE=\"0\"><br>\r\n";
             m_nHeaderSize = m_strHeaderText.Length;
         }
     }
