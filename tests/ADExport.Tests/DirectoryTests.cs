@@ -9,7 +9,7 @@ using static ADExport.Tests.TestSupport;
 namespace ADExport.Tests
 {
     /// <summary>
-    /// The directory jobs against the sample domain that stubs/dc starts.
+    /// The OU scan, directory scan and export, against the sample domain that stubs/dc starts.
     /// </summary>
     public class DirectoryTests
     {
